@@ -2,7 +2,7 @@ using System.IO;
 using System.Collections.Generic;
 
 using lorrevia.com.Bridge.Common;
-using lorrevia.com.UCS.Common.UCSEnvironments;
+using static lorrevia.com.UCS.Common.UCSEnvironments;
 
 namespace lorrevia.com.UCS.Relay.Common
 {
