@@ -441,6 +441,7 @@ namespace lorrevia.com.UCS.Relay.Common
 			// Stored as code page numbers, with the system default code page when missing.
 			// GetEncoding throws on a number that is not a known code page, and these two are
 			// never written back by Save.
+			Encoding.RegisterProvider( CodePagesEncodingProvider.Instance );
 			this.RedirectEncoding_StandardOutput = Encoding.GetEncoding( m_INIFile[c_RedirectEncoding_StandardOutput].GetIntSingleValue( Encoding.Default.CodePage ) );
 			this.RedirectEncoding_StandardError  = Encoding.GetEncoding( m_INIFile[c_RedirectEncoding_StandardError].GetIntSingleValue( Encoding.Default.CodePage ) );
 			m_RelayFileEncode = (RelayFileEncoding) m_INIFile[c_RelayFileEncode].GetIntSingleValue( (int) RelayFileEncoding.UTF8 );

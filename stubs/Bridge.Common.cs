@@ -161,6 +161,8 @@ namespace lorrevia.com.Bridge.Common
 
 		private Dictionary<string, INIItem> m_Items = new Dictionary<string, INIItem>();
 
+		private Dictionary<string, string> m_SavedValues = new Dictionary<string, string>();
+
 		public INIFile(string inFolderPath, string inFileName, bool inOption1, bool inOption2)
 			: this(Path.Combine(inFolderPath, inFileName), inOption1, inOption2)
 		{
@@ -176,9 +178,13 @@ namespace lorrevia.com.Bridge.Common
 					int wIndex = wLine.IndexOf('=');
 					if (wIndex > 0)
 					{
-						this[wLine.Substring(0, wIndex).Trim()].SetStringSingleValue(wLine.Substring(wIndex + 1).Trim());
+						m_SavedValues[wLine.Substring(0, wIndex).Trim()] = wLine.Substring(wIndex + 1).Trim();
 					}
 				}
+			}
+			foreach (KeyValuePair<string, string> wPair in m_SavedValues)
+			{
+				this[wPair.Key].SetStringSingleValue(wPair.Value);
 			}
 		}
 
@@ -208,8 +214,17 @@ namespace lorrevia.com.Bridge.Common
 
 		public void Save(string inSystemCD)
 		{
-			List<string> wLines = new List<string>();
+			INIFile wINIFile = new INIFile(m_INIFilePath, false, false);
 			foreach (KeyValuePair<string, INIItem> wPair in m_Items)
+			{
+				if (m_SavedValues.GetValueOrDefault(wPair.Key) != wPair.Value.Value)
+				{
+					wINIFile[wPair.Key].SetStringSingleValue(wPair.Value.Value);
+					m_SavedValues[wPair.Key] = wPair.Value.Value;
+				}
+			}
+			List<string> wLines = new List<string>();
+			foreach (KeyValuePair<string, INIItem> wPair in wINIFile.m_Items)
 			{
 				if (wPair.Value.Value != null)
 				{

@@ -34,14 +34,20 @@ namespace lorrevia.com.UCS.Relay.Common.Tests
 		[Fact]
 		public void OwnerSettingIsSavedAndReadBack()
 		{
+			File.WriteAllText(doGetPath("UCSRelaySRV_Setting_OWNER1.ini"), "RedirectEncoding_StandardOutput=932\n");
 			INIOwnerSetting wINIOwnerSetting = new INIOwnerSetting("OWNER1");
+			INIOwnerSetting wOther = new INIOwnerSetting("OWNER1");
 			wINIOwnerSetting.Enable = false;
 			wINIOwnerSetting.RelayType = INIOwnerSetting.RelayTypeCode.Batch;
 			wINIOwnerSetting.CommandPath = "/usr/bin/relay-command";
 			wINIOwnerSetting.AcceptReturnCodeString = "0,1";
 			wINIOwnerSetting.Save();
+			wOther.CommandArguments = "-v";
+			wOther.Save();
 
 			INIOwnerSetting wReread = new INIOwnerSetting("OWNER1");
+			Assert.Equal(932, wReread.RedirectEncoding_StandardOutput.CodePage);
+			Assert.Equal("-v", wReread.CommandArguments);
 			Assert.False(wReread.Enable);
 			Assert.Equal(INIOwnerSetting.RelayTypeCode.Batch, wReread.RelayType);
 			Assert.Equal("/usr/bin/relay-command", wReread.CommandPath);
