@@ -159,7 +159,7 @@ namespace lorrevia.com.UCS.Relay.Common
 		/// エンキューチェック待機ミリ秒数の既定値を取得する.
 		/// </summary>
 		/// <returns> エンキューチェック待機ミリ秒数の既定値. </returns>
-		private int doGetDefaultCheckEnqneueueInternalMilliSeconds()
+		private int doGetDefaultCheckEnqueueIntervalMilliSeconds()
 		{
 			// 30000 milliseconds, which is 30 seconds.
 			return 30000;
@@ -840,7 +840,7 @@ namespace lorrevia.com.UCS.Relay.Common
 			m_WorkerThreadCount = m_INIFile[c_WorkerThreadCount].GetIntSingleValue(-1);
 			// Default used when this key is absent: a 1000 ms wait between worker passes.
 			m_WorkerThreadIntervalMilliSeconds = m_INIFile[c_WorkerThreadIntervalMilliSeconds].GetIntSingleValue(1000);
-			m_CheckEnqueueIntervalMilliSeconds = m_INIFile[c_CheckEnqueueIntervalMilliSeconds].GetIntSingleValue(doGetDefaultCheckEnqneueueInternalMilliSeconds());
+			m_CheckEnqueueIntervalMilliSeconds = m_INIFile[c_CheckEnqueueIntervalMilliSeconds].GetIntSingleValue(doGetDefaultCheckEnqueueIntervalMilliSeconds());
 			// Defaults used when these keys are absent: 240 minutes for the interval limit and 100
 			// for the get limit.
 			m_LastIntervalMaximumMinutes = m_INIFile[c_LastIntervalMaximumMinutes].GetIntSingleValue(240);
