@@ -100,13 +100,13 @@ namespace lorrevia.com.UCS.Relay.Common
                 throw new EXEArgumentsErrorException("Not Found File : -ini");
             }
 
-            INIRelayENV rtnIniFilePath = new INIRelayENV(iniFullPath);
+            INIRelayENV rtnRelayENV = new INIRelayENV(iniFullPath);
 
             // Bad contents in the settings file surface here, during construction, rather than
             // later in the relay run.
-            rtnIniFilePath.CheckSetting2Throw();
+            rtnRelayENV.CheckSetting2Throw();
 
-            return rtnIniFilePath;
+            return rtnRelayENV;
         }
     }
 }
