@@ -391,7 +391,7 @@ namespace lorrevia.com.UCS.Relay.Common
 		{
 			// A new owner reads its defaults from a fixed ".default" file and has no owner code;
 			// it does not match the setting mask, so GetINIOwnerSettings never lists it.
-			string wSettingFileName = "UCSRelaySRV_Setting" + C.USCORE + "NewOwner" + ".default";
+			string wSettingFileName = c_FileNamePrefix + "NewOwner" + ".default";
 			INIRelaySRV wINIRelaySRV = INIRelaySRV.GetInstance();
 			m_INIFile = new INIFile( wINIRelaySRV.OwnerFolderPath, wSettingFileName, false, false );
 
